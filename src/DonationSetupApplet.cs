@@ -137,10 +137,9 @@ namespace Welririx.Billing
 
                     if (result.IsSuccess)
                     {
-                        // A key above 1 counts as an existing setup and later saves update it; a
-                        // key of 0 or 1 is treated as no setup yet, so the next save adds a new
-                        // one.
-                        if (donation.DonationSetupKey > 1)
+                        // A key above 0 counts as an existing setup and later saves update it; a
+                        // key of 0 is treated as no setup yet, so the next save adds a new one.
+                        if (donation.DonationSetupKey > 0)
                         {
                             SaveStateValue(m_Modify, "true");
                         }

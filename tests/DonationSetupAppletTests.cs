@@ -44,9 +44,9 @@ public class DonationSetupAppletTests
     }
 
     [Theory]
-    [InlineData(new[] { "1" }, new[] { "1", "2" })]
-    [InlineData(new[] { "1", "2" }, new[] { "1", "2" })]
-    public void OnlyAKeyAboveOneIsUpdated(string[] onFile, string[] afterSave)
+    [InlineData(new string[0], new[] { "1" })]
+    [InlineData(new[] { "1" }, new[] { "1" })]
+    public void OnlyAKeyAboveZeroIsUpdated(string[] onFile, string[] afterSave)
     {
         Open("35705", onFile).DefaultSaveRule();
         Assert.Equal(afterSave, File.ReadAllLines(m_DataFile));
