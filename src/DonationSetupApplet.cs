@@ -85,7 +85,7 @@ namespace Welririx.Billing
             Result result = Result.Success;
 
             // Without view access no page is set, yet the result stays Success.
-            if (this.CurrentUser.HasAccess((int)m_AccId_DonationSetup_View))
+            if (this.CurrentUser.HasAccess(m_AccId_DonationSetup_View))
             {
                 result += SetViewPage(PageUrl);
             }
@@ -153,7 +153,7 @@ namespace Welririx.Billing
                         // When loading fails, no modify flag is saved for this load.
                         result += new Result(
                            this,
-                           (long)ResultCodesApplet.FAILEDOperation,
+                           ResultCodesApplet.FAILEDOperation,
                            ResultSeverity.ERROR,
                            "Failed loading Component Donation in IntialLoad()");
                     }
@@ -162,7 +162,7 @@ namespace Welririx.Billing
                 {
                     result += new Result(
                        this,
-                       (long)ResultCodesApplet.NULLComponentInCompList,
+                       ResultCodesApplet.NULLComponentInCompList,
                        ResultSeverity.ERROR,
                        "Component Donation fails to load in InitialLoad()");
                 }
@@ -171,7 +171,7 @@ namespace Welririx.Billing
             {
                 result += new Result(
                    this,
-                   (long)ResultCodesApplet.FAILEDOperation,
+                   ResultCodesApplet.FAILEDOperation,
                    ResultSeverity.ERROR,
                    "Failed operation in InitialLoad()");
             }
@@ -217,7 +217,7 @@ namespace Welririx.Billing
             {
                 result += new Result(
                   this,
-                  (long)ResultCodesApplet.NULLComponentInCompList,
+                  ResultCodesApplet.NULLComponentInCompList,
                   ResultSeverity.ERROR,
                   "Donation Component is null in DefaultSaveRule()");
             }
