@@ -191,8 +191,7 @@ namespace Welririx.Billing
                 {
                     // The flag is read back as text, trimmed and lower-cased, so only "true"
                     // selects Update; any other value falls through to Add.
-                    String tempstr = GetStateValue(m_Modify).ToString().Trim().ToLower();
-                    if (tempstr.Equals("true"))
+                    if (GetStateValue(m_Modify).ToString().Trim().ToLower().Equals("true"))
                     {
                         result += donationset.Update();
                     }
